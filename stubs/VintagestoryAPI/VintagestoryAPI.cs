@@ -1,5 +1,5 @@
-// A plain stand-in for Vintage Story's modding API (VintagestoryAPI.dll) and its server, which cannot be had here.
-// It holds only what The Critter Pack calls and what a host needs to start the mod and use it; own code, not the game's.
+// A plain stand-in for Vintage Story's modding API (VintagestoryAPI.dll) and its server, which cannot be had here:
+// only what The Critter Pack calls and what a host needs to start and use it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,7 +42,7 @@ namespace Vintagestory.API.Common
     {
         World World { get; }
         T LoadModConfig<T>(string filename);
-        void StoreModConfig<T>(T jsonSerializeableData, string filename);
+        void StoreModConfig<T>(T data, string filename);
         void RegisterEntity(string className, Type entity);
     }
 
@@ -72,14 +72,14 @@ namespace Vintagestory.API.Common
 
     public class World
     {
-        public EnumAppSide Side = EnumAppSide.Server;
+        public EnumAppSide Side;
         public TreeAttribute Config = new();
         public LandClaims Claims = new();
         public Logger Logger = new();
-        public Dictionary<string, Item> Items = new();
+        public HashSet<string> ItemCodes = new();
         public List<(ItemStack Stack, Vec3d Position)> Dropped = new();
 
-        public Item GetItem(AssetLocation code) => Items.GetValueOrDefault(code.ToString());
+        public Item GetItem(AssetLocation code) => ItemCodes.Contains(code.ToString()) ? new Item { Code = code } : null;
         public void SpawnItemEntity(ItemStack itemstack, Vec3d position, Vec3d velocity) => Dropped.Add((itemstack, position));
     }
 
@@ -140,16 +140,16 @@ namespace Vintagestory.API.Common
 
         public override bool TryGiveItemStack(ItemStack itemstack)
         {
-            if (Inventory.Count >= Slots) return false;
-            Inventory.Add(itemstack);
-            return true;
+            bool free = Inventory.Count < Slots;
+            if (free) Inventory.Add(itemstack);
+            return free;
         }
     }
 }
 
 namespace Vintagestory.API.Server
 {
-    /// <summary>The game's server as a mod meets it: it starts a mod from its folder, keeps the world, the mod's config files and entity classes.</summary>
+    // The game's server as a mod meets it.
     public class ServerCoreAPI(string dataPath) : ICoreAPI
     {
         private List<ModSystem> mods = new();
@@ -161,15 +161,14 @@ namespace Vintagestory.API.Server
         public T LoadModConfig<T>(string filename) =>
             File.Exists(ModConfigPath(filename)) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(ModConfigPath(filename))) : default;
 
-        public void StoreModConfig<T>(T jsonSerializeableData, string filename)
+        public void StoreModConfig<T>(T data, string filename)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(ModConfigPath(filename)));
-            File.WriteAllText(ModConfigPath(filename), JsonConvert.SerializeObject(jsonSerializeableData, Formatting.Indented));
+            File.WriteAllText(ModConfigPath(filename), JsonConvert.SerializeObject(data, Formatting.Indented));
         }
 
         public void RegisterEntity(string className, Type entity) => EntityClasses[className] = entity;
 
-        /// <summary>Loads the item types of the mod's folder, then creates each ModSystem of its assembly and calls StartPre on all, then Start.</summary>
         public void StartMod(string modAssemblyPath)
         {
             string assets = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(modAssemblyPath)), "assets");
@@ -182,8 +181,7 @@ namespace Vintagestory.API.Server
                     IEnumerable<string> codes = new[] { (string)itemtype["code"] };
                     foreach (JToken group in itemtype["variantgroups"] ?? new JArray())
                         codes = codes.SelectMany(code => group["states"].Select(state => code + "-" + state)).ToList();
-                    foreach (string code in codes)
-                        World.Items[domain + ":" + code] = new Item { Code = new AssetLocation(domain + ":" + code) };
+                    World.ItemCodes.UnionWith(codes.Select(code => domain + ":" + code));
                 }
             }
             mods = Assembly.LoadFrom(modAssemblyPath).GetTypes().Where(type => type.IsSubclassOf(typeof(ModSystem)) && !type.IsAbstract)
