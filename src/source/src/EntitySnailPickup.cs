@@ -17,7 +17,7 @@ namespace TheCrittersPackCore
               
             string ownerUid = WatchedAttributes.GetString("ownerUid", null);
             string playerUID = (byEntity as EntityPlayer)?.PlayerUID;
-            if (playerUID != null && (ownerUid == null || ownerUid == "" || ownerUid == playerUID) && byEntity.Controls.ShiftKey == true)
+            if (playerUID != null && (ownerUid == null || ownerUid == "" || ownerUid == playerUID) && byEntity.Controls.ShiftKey)
             {
                 ItemStack stack = new ItemStack(byEntity.World.GetItem(new AssetLocation("thecritterpack:snail-snail-default")), 1);
                 if (!byEntity.TryGiveItemStack(stack))
